@@ -2,6 +2,7 @@ public static class ConsoleProDebug
 {
 	public static void Clear()
 	{
+		UnityEngine.Debug.ClearDeveloperConsole();
 	}
 
 	/// <summary>
