@@ -121,6 +121,10 @@ public static class Program
             string marker = block == GameManager.CurrentTargetObject ? " <" : "";
             Line((i == 0 && playerOnLeft ? "  P " : "    ") + "[" + block.triggerText.text + "]" + (i == 0 && !playerOnLeft ? " P" : "") + marker);
         }
+        if (game.spawnedTargetObjects.Count == 0)
+        {
+            Line(playerOnLeft ? "  P" : "        P");
+        }
         Line("");
 
         int shown = System.Math.Min(6, UnityEngine.Engine.Console.Count);
