@@ -110,7 +110,7 @@ namespace UnityEngine
             }
             foreach (GameObject go in added)
             {
-                go.inScene = true;
+                GameObject.prefabs.Remove(go);
                 scene.Add(go);
             }
             foreach (GameObject go in added)

@@ -19,10 +19,15 @@ namespace UnityEngine
             System.Collections.Generic.Dictionary<Object, Object> copies = new System.Collections.Generic.Dictionary<Object, Object>();
             GameObject copy = Copy(source, source.name + "(Clone)", copies);
 
-            // Fields that point into the copied object point at the copy's parts, and lists and
-            // dictionaries are copied rather than shared.
+            // In the cloned components, fields that point into the copied object point at the
+            // copy's parts, and lists and dictionaries are copied rather than shared. The new
+            // GameObjects and Transforms already point at the copy.
             foreach (Object part in copies.Values)
             {
+                if (!(part is Component) || part is Transform)
+                {
+                    continue;
+                }
                 for (System.Type type = part.GetType(); type != typeof(Object); type = type.BaseType)
                 {
                     foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
@@ -32,7 +37,7 @@ namespace UnityEngine
                         {
                             field.SetValue(part, mapped);
                         }
-                        else if (value is System.Collections.ICollection && part is Component)
+                        else if (value is System.Collections.ICollection)
                         {
                             field.SetValue(part, System.Activator.CreateInstance(value.GetType(), value));
                         }
@@ -87,11 +92,10 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        // Every object made, prefabs too, so that data files can name a prefab.
-        internal static readonly System.Collections.Generic.List<GameObject> all = new System.Collections.Generic.List<GameObject>();
+        // The objects made but not put in a scene: the prefabs, which data files can name.
+        internal static readonly System.Collections.Generic.List<GameObject> prefabs = new System.Collections.Generic.List<GameObject>();
 
         internal readonly System.Collections.Generic.List<Component> components = new System.Collections.Generic.List<Component>();
-        internal bool inScene;
         internal bool destroyed;
 
         public bool activeSelf { get; internal set; } = true;
@@ -101,7 +105,7 @@ namespace UnityEngine
         {
             this.name = name;
             transform = AddComponent<Transform>();
-            all.Add(this);
+            prefabs.Add(this);
         }
 
         public void SetActive(bool value)
@@ -447,7 +451,7 @@ namespace UnityEngine
         // The latest prefab of that name, or its component of the field's type.
         private static Object Prefab(string name, System.Type type)
         {
-            GameObject prefab = GameObject.all.FindLast(go => go.name == name && !go.inScene);
+            GameObject prefab = GameObject.prefabs.FindLast(go => go.name == name);
             return type == typeof(GameObject) ? prefab : prefab.components.Find(type.IsInstanceOfType);
         }
     }
