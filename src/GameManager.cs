@@ -295,6 +295,18 @@ public class GameManager : UnityEngine.MonoBehaviour
         }
     }
 
+    //Key presses seen since the last physics step.
+    private bool escapePressed;
+    private bool anyKeyPressed;
+
+    // A key-down flag lasts only its frame, which may have no physics step, so each press is kept
+    // here until the next FixedUpdate reads it.
+    private void Update()
+    {
+        escapePressed |= UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape);
+        anyKeyPressed |= UnityEngine.Input.anyKeyDown;
+    }
+
     /// <summary>
     /// The timer drains one unit per physics step. At Unity's default 50 steps per second, a full
     /// bar of 100 lasts about 2 seconds.
@@ -302,7 +314,7 @@ public class GameManager : UnityEngine.MonoBehaviour
     private void FixedUpdate()
     {
         //Escape can go to demo state or quit
-        if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape))
+        if (escapePressed)
         {
             switch (GameState)
             {
@@ -310,6 +322,10 @@ public class GameManager : UnityEngine.MonoBehaviour
                     UnityEngine.Application.Quit();
                     break;
                 case GameStates.InGame:
+                    // Stops an end-of-level or game-over pause that is still running, so it can't
+                    // force its screen over the title, and ends the player's end of round state.
+                    StopAllCoroutines();
+                    PlayerCharacter_.GetComponent<PlayerCharacter>().EndOfRound(false);
                     SetGameState(GameStates.TitleScreen);
                     break;
                 case GameStates.GameOver:
@@ -342,7 +358,7 @@ public class GameManager : UnityEngine.MonoBehaviour
                 }
                 break;
             case GameStates.GameOver:
-                if (UnityEngine.Input.anyKeyDown)
+                if (anyKeyPressed)
                 {
                     if (!blockInput)
                     {
@@ -352,7 +368,7 @@ public class GameManager : UnityEngine.MonoBehaviour
                 }
                 break;
             case GameStates.LevelComplete:
-                if (UnityEngine.Input.anyKeyDown)
+                if (anyKeyPressed)
                 {
                     if (!blockInput)
                     {
@@ -370,6 +386,8 @@ public class GameManager : UnityEngine.MonoBehaviour
                 }
                 break;
         }
+
+        escapePressed = anyKeyPressed = false;
     }
 
     public void SetGameState (GameStates newState)

@@ -151,9 +151,9 @@ public class PlayerCharacter : UnityEngine.MonoBehaviour
                                 }
                             }
 
-                            // Checked in the same frame after the left branch, which may already
-                            // have moved the target on to the next block.
-                            if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.RightArrow) || UnityEngine.Input.GetButtonDown("RightBumper"))
+                            // Only one side is judged a frame, as a left press may already have
+                            // moved the target on to a block that hasn't passed the checks above.
+                            else if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.RightArrow) || UnityEngine.Input.GetButtonDown("RightBumper"))
                             {
                                 hitRight?.Invoke();
 

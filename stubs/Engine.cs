@@ -152,6 +152,11 @@ namespace UnityEngine
             }
         }
 
+        internal static void Stop(MonoBehaviour owner)
+        {
+            routines.RemoveAll(entry => entry.owner == owner);
+        }
+
         // Calls the named method, private too, if the behaviour or a base class has one.
         internal static void Send(MonoBehaviour behaviour, string methodName)
         {

@@ -182,6 +182,12 @@ namespace UnityEngine
             Engine.Run(this, routine);
         }
 
+        // Its routines that are waiting never resume.
+        public void StopAllCoroutines()
+        {
+            Engine.Stop(this);
+        }
+
         public void Invoke(string methodName, float time)
         {
             StartCoroutine(InvokeLater(methodName, time));

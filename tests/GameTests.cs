@@ -78,6 +78,7 @@ public class GameTests
 
         Frames(50);
         Press(UnityEngine.KeyCode.None);
+        Frames(1);
         Xunit.Assert.Equal(8, Game.spawnedTargetObjects.Count);
     }
 
@@ -112,6 +113,7 @@ public class GameTests
         Xunit.Assert.True(Game.GameOverScreen.activeSelf);
         Frames(49);
         Press(UnityEngine.KeyCode.None);
+        Frames(1);
         Xunit.Assert.True(Game.TitleScreen.activeSelf);
         Xunit.Assert.Equal(3, Lives);
     }
@@ -179,12 +181,23 @@ public class GameTests
         Load();
         Frames(50);
         Buttons.StartGame();
-        Frames(1);
+        Frames(50);
 
+        // Escape during the pause after the level's last block: the pause doesn't come back.
+        for (int i = 0; i < 5; i++)
+        {
+            Hit();
+        }
         Press(UnityEngine.KeyCode.Escape);
+        Frames(1);
         Xunit.Assert.True(Game.TitleScreen.activeSelf);
+        Frames(150);
+        Xunit.Assert.True(Game.TitleScreen.activeSelf);
+        Xunit.Assert.False(Game.LevelCompleteScreen.activeSelf);
+        Xunit.Assert.False(Game.PlayerCharacter_.GetComponent<UnityEngine.Animator>().bools["EndOfRound"]);
         Xunit.Assert.False(UnityEngine.Engine.QuitRequested);
         Press(UnityEngine.KeyCode.Escape);
+        Frames(1);
         Xunit.Assert.True(UnityEngine.Engine.QuitRequested);
     }
 
