@@ -265,11 +265,7 @@ public class GameManager : UnityEngine.MonoBehaviour
         //Play boss win animation before anything else..
         if (CurrentTargetObject.GetComponent<HittableBoss>() != null)
         {
-            if (CurrentTargetObject.GetComponent<HittableBoss>() != null)
-            {
-                //Play boss win animation before anything else..
-                CurrentTargetObject.GetComponent<UnityEngine.Animator>().SetTrigger("BossWin");
-            }
+            CurrentTargetObject.GetComponent<UnityEngine.Animator>().SetTrigger("BossWin");
         }
 
         AudioManager.PlaySound(AudioManager.go.OutOfLives);
