@@ -3,12 +3,11 @@ public class GooglePlay
     public void Init()
     {
         // Uses the plugin's default configuration with no extra scopes.
-        GooglePlayGames.BasicApi.PlayGamesClientConfiguration builder = new GooglePlayGames.BasicApi.PlayGamesClientConfiguration.Builder().Build();
+        GooglePlayGames.BasicApi.PlayGamesClientConfiguration config = new GooglePlayGames.BasicApi.PlayGamesClientConfiguration.Builder().Build();
 
         //Initialize and Activate
         GooglePlayGames.PlayGamesPlatform.DebugLogEnabled = true;
-        GooglePlayGames.PlayGamesPlatform.InitializeInstance(builder);
-        GooglePlayGames.PlayGamesPlatform.DebugLogEnabled = true;
+        GooglePlayGames.PlayGamesPlatform.InitializeInstance(config);
         GooglePlayGames.PlayGamesPlatform.Activate();
 
         //Authenticate Play Games
